@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 远程武器
+/// </summary>
+public class LongRangeWeapon : WeaponBase
+{
+}
