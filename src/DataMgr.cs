@@ -58,6 +58,26 @@ public class DataMgr:SingletonMono<DataMgr>
         ChangePlayerEquipBarData(equipItemDic[4], EquipType.Feet);
     }
 
+    private void OnEnable()
+    {
+        BaseManager<EventCenter>.GetInstance().AddEventListener<WeaponBase>("PickUpWeapon", PickUpWeapon);
+    }
+
+    private void OnDisable()
+    {
+        BaseManager<EventCenter>.GetInstance().RemoveEventListener<WeaponBase>("PickUpWeapon", PickUpWeapon);
+    }
+
+    //拾取武器：放入背包，标记为已持有并隐藏，清除拾取提示
+    public void PickUpWeapon(WeaponBase weapon)
+    {
+        AddItemToBag(weapon.weaponInfo, 1);
+        weapon.isEquiping = true;
+        weapon.gameObject.SetActive(false);
+        BaseManager<EventCenter>.GetInstance().EventTrigger("ChangeInteractive", false);
+        BaseManager<EventCenter>.GetInstance().EventTrigger("ChangeWeaponBaseVal", null as WeaponBase);
+    }
+
     //向背包数据中添加内容
     public void AddPlayerItemData(int index, int num, Item itemInfo)
     {
@@ -66,7 +86,7 @@ public class DataMgr:SingletonMono<DataMgr>
         bool isFind = true;//当前物品是否存在
 
         // An itemType outside the three cases leaves the bag unchanged without any error.
-        switch (itemInfo.itemType)
+        switch ((ItemType)itemInfo.itemType)
         {
             case ItemType.Weapon://武器类型
                 for (int i = 0; i < playerItemData.weaponList.Count; i++)
@@ -192,7 +212,7 @@ public class DataMgr:SingletonMono<DataMgr>
     {
         // The new entry holds the same table object through an as cast; if itemType does not match
         // the runtime class, the field is set to null rather than throwing.
-        switch (itemInfo.itemType)
+        switch ((ItemType)itemInfo.itemType)
         {
             case ItemType.Weapon:
                 //创建新的背包格子
@@ -298,7 +318,7 @@ public class DataMgr:SingletonMono<DataMgr>
         bool canAdd=false;//用于判断各个格子是否有对应物品，是则不添加，否则反之
 
         //根据不同的物品类型进行操作
-        switch (itemInfo.itemType)
+        switch ((ItemType)itemInfo.itemType)
         {
             case ItemType.Weapon://武器类型
                 // Takes the lowest free index from 0 to 15 in this type's list. When all 16 are

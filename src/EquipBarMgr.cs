@@ -106,7 +106,7 @@ public class EquipBarMgr:SingletonMono<EquipBarMgr>
                                 DataMgr.GetInstance().AddPlayerItemData(targetID, 1, cell.item);
                                 DataMgr.GetInstance().ChangePlayerEquipBarData(null, EquipType.Head);
                             }
-                            else if (DataMgr.GetInstance().playerItemData.equipList[i].equipItem.equipType == EquipType.Head)
+                            else if (DataMgr.GetInstance().playerItemData.equipList[i].equipItem.equipType == (int)EquipType.Head)
                             {
                                 DataMgr.GetInstance().ChangePlayerEquipBarData(DataMgr.GetInstance().playerItemData.equipList[i].equipItem, EquipType.Head);
                                 startEquipInfo = DataMgr.GetInstance().playerItemData.equipList[i];
@@ -152,7 +152,7 @@ public class EquipBarMgr:SingletonMono<EquipBarMgr>
                                 DataMgr.GetInstance().AddPlayerItemData(targetID, 1, cell.item);
                                 DataMgr.GetInstance().ChangePlayerEquipBarData(null, EquipType.Body);
                             }
-                            else if (DataMgr.GetInstance().playerItemData.equipList[i].equipItem.equipType == EquipType.Body)
+                            else if (DataMgr.GetInstance().playerItemData.equipList[i].equipItem.equipType == (int)EquipType.Body)
                             {
                                 DataMgr.GetInstance().ChangePlayerEquipBarData(DataMgr.GetInstance().playerItemData.equipList[i].equipItem, EquipType.Body);
                                 startEquipInfo = DataMgr.GetInstance().playerItemData.equipList[i];
@@ -198,7 +198,7 @@ public class EquipBarMgr:SingletonMono<EquipBarMgr>
                                 DataMgr.GetInstance().AddPlayerItemData(targetID, 1, cell.item);
                                 DataMgr.GetInstance().ChangePlayerEquipBarData(null, EquipType.Leg);
                             }
-                            else if (DataMgr.GetInstance().playerItemData.equipList[i].equipItem.equipType == EquipType.Leg)
+                            else if (DataMgr.GetInstance().playerItemData.equipList[i].equipItem.equipType == (int)EquipType.Leg)
                             {
                                 DataMgr.GetInstance().ChangePlayerEquipBarData(DataMgr.GetInstance().playerItemData.equipList[i].equipItem, EquipType.Leg);
                                 startEquipInfo = DataMgr.GetInstance().playerItemData.equipList[i];
@@ -243,7 +243,7 @@ public class EquipBarMgr:SingletonMono<EquipBarMgr>
                                 DataMgr.GetInstance().AddPlayerItemData(targetID, 1, cell.item);
                                 DataMgr.GetInstance().ChangePlayerEquipBarData(null, EquipType.Feet);
                             }
-                            else if (DataMgr.GetInstance().playerItemData.equipList[i].equipItem.equipType == EquipType.Feet)
+                            else if (DataMgr.GetInstance().playerItemData.equipList[i].equipItem.equipType == (int)EquipType.Feet)
                             {
                                 DataMgr.GetInstance().ChangePlayerEquipBarData(DataMgr.GetInstance().playerItemData.equipList[i].equipItem, EquipType.Feet);
                                 startEquipInfo = DataMgr.GetInstance().playerItemData.equipList[i];

@@ -1,0 +1,18 @@
+using FSM;
+
+/// <summary>
+/// 地面状态基类：保存输入、玩家和动画的引用
+/// </summary>
+public class GroundState : StateBase<PlayerState>
+{
+    protected InputHandle input;
+    protected PlayerSM player;
+    protected AnimHandle anim;
+
+    public GroundState(bool needsExitTime, InputHandle input, PlayerSM player, AnimHandle anim) : base(needsExitTime)
+    {
+        this.input = input;
+        this.player = player;
+        this.anim = anim;
+    }
+}
