@@ -125,7 +125,9 @@ public static class Program
                 s.Append($"{weapon.name}: {(weapon.activeSelf ? "on the ground" : "hidden")}, held={weapon.GetComponent<WeaponBase>().isEquiping}  ");
             s.AppendLine();
             var cameraSwitch = GameScene.Switcher.GetComponent<CameraSwitch>();
-            s.AppendLine($"camera switch label: {cameraSwitch.text.text}  pause menu on: {GameScene.Loader.transform.GetChild(0).gameObject.activeSelf}");
+            int menus = 0;
+            foreach (GameObject go in Engine.Objects) if (go.name == "Menu(Clone)") menus++;
+            s.AppendLine($"camera switch label: {cameraSwitch.text.text}  pause menu on: {GameScene.Loader.transform.GetChild(0).gameObject.activeSelf}  menu copies: {menus}");
         }
         if (Application.openedURL != null) s.AppendLine("opened URL: " + Application.openedURL);
         return s.ToString().TrimEnd();
