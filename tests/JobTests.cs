@@ -50,7 +50,9 @@ public class JobTests
         Assert.Equal("0:1x5 1:2x4 2:3x3 3:4x5", Host.Cells());
         Host.Click(Host.Bag.btnConsumables);
         Assert.Equal("0:1x1 1:3x2 2:2x3", Host.Cells());
+        BagPanel shown = Host.Bag;
         Host.Click(Host.Bag.btnClose);
+        Assert.True(shown == null);
         Assert.Null(Host.Bag);
         Assert.Null(Host.Gear);
         Assert.Equal(1, Time.timeScale);
