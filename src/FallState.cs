@@ -1,19 +1,10 @@
-using FSM;
-
 /// <summary>
 /// 下落状态：进入时播放下落动画，退出时取消
 /// </summary>
-public class FallState : StateBase<PlayerState>
+public class FallState : GroundState
 {
-    private PlayerSM player;
-    private InputHandle input;
-    private AnimHandle anim;
-
-    public FallState(bool needsExitTime, PlayerSM player, InputHandle input, AnimHandle anim) : base(needsExitTime)
+    public FallState(bool needsExitTime, PlayerSM player, InputHandle input, AnimHandle anim) : base(needsExitTime, input, player, anim)
     {
-        this.player = player;
-        this.input = input;
-        this.anim = anim;
     }
 
     public override void OnEnter()

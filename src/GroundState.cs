@@ -1,7 +1,7 @@
 using FSM;
 
 /// <summary>
-/// 地面状态基类：保存输入、玩家和动画的引用
+/// 玩家状态基类（地面状态与下落状态）：保存输入、玩家和动画的引用
 /// </summary>
 public class GroundState : StateBase<PlayerState>
 {
