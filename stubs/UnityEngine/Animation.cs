@@ -36,7 +36,6 @@ namespace UnityEngine
         }
 
         public float GetFloat(int id) => floats.TryGetValue(id, out float v) ? v : 0;
-        public bool GetBool(int id) => bools.TryGetValue(id, out bool v) && v;
         public void SetFloat(int id, float value) => floats[id] = value;
         public void SetBool(int id, bool value) => bools[id] = value;
 

@@ -73,17 +73,8 @@ namespace UnityEngine
             return value;
         }
 
-        public static void Destroy(Object obj)
-        {
-            if (obj is GameObject go) Engine.Destroy(go);
-            else if (obj is Component c && !c.destroyed)
-            {
-                Engine.Send(c, "OnDisable");
-                Engine.Send(c, "OnDestroy");
-                c.destroyed = true;
-                c.gameObject.components.Remove(c);
-            }
-        }
+        /// <summary>Destroys a game object with its children (the scripts destroy no single component).</summary>
+        public static void Destroy(Object obj) => Engine.Destroy((GameObject)obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -174,7 +165,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public bool CompareTag(string tag) => gameObject.tag == tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
@@ -202,8 +192,7 @@ namespace UnityEngine
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
 
-        public Transform parent { get => parentTransform; set => SetParent(value); }
-        public int childCount => children.Count;
+        public Transform parent => parentTransform;
         public Transform GetChild(int index) => children[index];
 
         public Vector3 position

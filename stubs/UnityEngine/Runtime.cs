@@ -32,7 +32,7 @@ namespace UnityEngine
         internal static void EndFrame() => down.Clear();
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public static class Cursor
     {
@@ -69,12 +69,10 @@ namespace UnityEngine
 
     public class AsyncOperation
     {
-        public bool isDone;
         public event Action<AsyncOperation> completed;
 
         internal void Complete()
         {
-            isDone = true;
             completed?.Invoke(this);
         }
     }
