@@ -116,13 +116,19 @@ public class BagMgr : SingletonMono<BagMgr>
                             break;
                         }
 
+                        // With every bag block in use the old gear item has nowhere to go, so
+                        // nothing changes.
+                        if (BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                        {
+                            break;
+                        }
+
                         // Stack larger than one: one item is equipped and taken off the stack, and
                         // the start slot stays in use.
                         SingletonMono<DataMgr>.GetInstance().ChangePlayerEquipBarData(startWeaponInfo.weaponItem, EquipType.Weapon);
                         SingletonMono<DataMgr>.GetInstance().RemovePlayerItemData(startID, 1, ItemType.Weapon);
                         // The old gear item goes to the first block in blockList whose isActive is
-                        // false; if every block is active, no block matches and it is added
-                        // nowhere.
+                        // false; the check above makes sure there is one.
                         for (int i=0;i< BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.Count; i++)
                         {
                             if (!BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList[i].isActive)
@@ -145,6 +151,11 @@ public class BagMgr : SingletonMono<BagMgr>
                         }
 
                         if (startEquipInfo.equipItem.id == barCell.item.id)
+                        {
+                            break;
+                        }
+
+                        if (BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
                         {
                             break;
                         }
@@ -175,6 +186,11 @@ public class BagMgr : SingletonMono<BagMgr>
                             break;
                         }
 
+                        if (BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                        {
+                            break;
+                        }
+
                         SingletonMono<DataMgr>.GetInstance().ChangePlayerEquipBarData(startEquipInfo.equipItem, EquipType.Body);
                         SingletonMono<DataMgr>.GetInstance().RemovePlayerItemData(startID, 1, ItemType.Equip);
                         for (int i = 0; i < BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.Count; i++)
@@ -201,6 +217,11 @@ public class BagMgr : SingletonMono<BagMgr>
                             break;
                         }
 
+                        if (BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                        {
+                            break;
+                        }
+
                         SingletonMono<DataMgr>.GetInstance().ChangePlayerEquipBarData(startEquipInfo.equipItem, EquipType.Leg);
                         SingletonMono<DataMgr>.GetInstance().RemovePlayerItemData(startID, 1, ItemType.Equip);
                         for (int i = 0; i < BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.Count; i++)
@@ -223,6 +244,11 @@ public class BagMgr : SingletonMono<BagMgr>
                         }
 
                         if (startEquipInfo.equipItem.id == barCell.item.id)
+                        {
+                            break;
+                        }
+
+                        if (BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
                         {
                             break;
                         }

@@ -46,6 +46,12 @@ public class EquipBarMgr:SingletonMono<EquipBarMgr>
                             }
                             else//如果两者ID不同
                             {
+                                // A stack of more than one keeps its slot, so with every bag block in use
+                                // the bar item has nowhere to go and nothing changes.
+                                if (DataMgr.GetInstance().playerItemData.weaponList[i].num > 1 && BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                                {
+                                    break;
+                                }
                                 //交换物品格子和装备栏格子
                                 DataMgr.GetInstance().ChangePlayerEquipBarData(DataMgr.GetInstance().playerItemData.weaponList[i].weaponItem, EquipType.Weapon);
                                 // Keeps a reference so the next Contains call can tell whether the
@@ -55,7 +61,7 @@ public class EquipBarMgr:SingletonMono<EquipBarMgr>
                                 // Stack still exists (count was above 1): the old bar item cannot
                                 // share that slot, so it goes to the first inactive bag block.
                                 // Block flags come from the UI and can be stale after the change
-                                // above. If no block is free, the old item is lost.
+                                // above; the check above makes sure one is free.
                                 if (DataMgr.GetInstance().playerItemData.weaponList.Contains(startWeaponInfo))//判断武器集合中是否仍包含该格子，可能会因为对应背包数量而直接移除
                                 {
                                     //向另外一个空的背包格子添加原装备栏武器
@@ -108,6 +114,10 @@ public class EquipBarMgr:SingletonMono<EquipBarMgr>
                             }
                             else if (DataMgr.GetInstance().playerItemData.equipList[i].equipItem.equipType == (int)EquipType.Head)
                             {
+                                if (DataMgr.GetInstance().playerItemData.equipList[i].num > 1 && BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                                {
+                                    break;
+                                }
                                 DataMgr.GetInstance().ChangePlayerEquipBarData(DataMgr.GetInstance().playerItemData.equipList[i].equipItem, EquipType.Head);
                                 startEquipInfo = DataMgr.GetInstance().playerItemData.equipList[i];
                                 DataMgr.GetInstance().RemovePlayerItemData(targetID, 1, ItemType.Equip);
@@ -154,6 +164,10 @@ public class EquipBarMgr:SingletonMono<EquipBarMgr>
                             }
                             else if (DataMgr.GetInstance().playerItemData.equipList[i].equipItem.equipType == (int)EquipType.Body)
                             {
+                                if (DataMgr.GetInstance().playerItemData.equipList[i].num > 1 && BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                                {
+                                    break;
+                                }
                                 DataMgr.GetInstance().ChangePlayerEquipBarData(DataMgr.GetInstance().playerItemData.equipList[i].equipItem, EquipType.Body);
                                 startEquipInfo = DataMgr.GetInstance().playerItemData.equipList[i];
                                 DataMgr.GetInstance().RemovePlayerItemData(targetID, 1, ItemType.Equip);
@@ -200,6 +214,10 @@ public class EquipBarMgr:SingletonMono<EquipBarMgr>
                             }
                             else if (DataMgr.GetInstance().playerItemData.equipList[i].equipItem.equipType == (int)EquipType.Leg)
                             {
+                                if (DataMgr.GetInstance().playerItemData.equipList[i].num > 1 && BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                                {
+                                    break;
+                                }
                                 DataMgr.GetInstance().ChangePlayerEquipBarData(DataMgr.GetInstance().playerItemData.equipList[i].equipItem, EquipType.Leg);
                                 startEquipInfo = DataMgr.GetInstance().playerItemData.equipList[i];
                                 DataMgr.GetInstance().RemovePlayerItemData(targetID, 1, ItemType.Equip);
@@ -245,6 +263,10 @@ public class EquipBarMgr:SingletonMono<EquipBarMgr>
                             }
                             else if (DataMgr.GetInstance().playerItemData.equipList[i].equipItem.equipType == (int)EquipType.Feet)
                             {
+                                if (DataMgr.GetInstance().playerItemData.equipList[i].num > 1 && BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                                {
+                                    break;
+                                }
                                 DataMgr.GetInstance().ChangePlayerEquipBarData(DataMgr.GetInstance().playerItemData.equipList[i].equipItem, EquipType.Feet);
                                 startEquipInfo = DataMgr.GetInstance().playerItemData.equipList[i];
                                 DataMgr.GetInstance().RemovePlayerItemData(targetID, 1, ItemType.Equip);

@@ -120,10 +120,11 @@ public class ItemCell : MonoBehaviour
     /// <param name="data"></param>
     public void EndDrag(BaseEventData data)
     {
-        if (isActive)
+        if (isActive && imgTool != null)
         {
             // 将移动的参考物体对象回收
             BaseManager<PoolMgr>.GetInstance().PushObj("UIItem/imgItemTool",imgTool.gameObject);
+            imgTool = null;
             // 拖动结束 移动物品
             SingletonMono<BagMgr>.GetInstance().ChangeItem();
             SingletonMono<BagMgr>.GetInstance().SetStartID(-1);

@@ -391,7 +391,7 @@ public class PlayerSM : MonoBehaviour
     {
         if (canAttack && playerInput.isFire)
         {
-            return false  ;
+            return true ;
         }
         return false ;
     }

@@ -82,5 +82,13 @@ public static class Host
         return s.ToString().Trim();
     }
 
+    /// <summary>Makes weapon slot 1 a stack of two DaJian, fills every free weapon slot and shows the weapon tab.</summary>
+    public static void FillWeaponBag()
+    {
+        Data.AddPlayerItemData(1, 1, Data.weaponItemDic[2]);
+        for (int i = 0; i < 16; i++) Data.AddItemToBag(Data.weaponItemDic[2], 1);
+        Click(Bag.btnWeapon);
+    }
+
     public static void Drag(int from, int to) => GameScene.Drag(GameScene.BagCell(from), GameScene.BagCell(to));
 }

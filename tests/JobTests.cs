@@ -92,6 +92,12 @@ public class JobTests
         Host.Click(Host.Bag.btnEquip);
         Assert.Equal("0:1x5 1:2x4 2:3x3 3:4x5", Host.Cells());
         Assert.Equal("1 1 2 3 4", Host.GearCells());
+        // A full bag has no block for the old gear item, so the equip is refused.
+        Host.FillWeaponBag();
+        string full = Host.Cells();
+        GameScene.Drag(GameScene.BagCell(1), GameScene.GearCell(EquipType.Weapon));
+        Assert.Equal(full, Host.Cells());
+        Assert.Equal("1 1 2 3 4", Host.GearCells());
     }
 
     [Fact]
@@ -108,6 +114,12 @@ public class JobTests
         GameScene.Drag(GameScene.BagCell(5), GameScene.GearCell(EquipType.Weapon));
         GameScene.Drag(GameScene.GearCell(EquipType.Weapon), GameScene.BagCell(0));
         Assert.Equal("0:1x9 1:2x1 6:1x2", Host.Cells());
+        Assert.Equal("1 - - 3 4", Host.GearCells());
+        // A full bag has no block for the bar item when the stack stays, so the swap is refused.
+        Host.FillWeaponBag();
+        string full = Host.Cells();
+        GameScene.Drag(GameScene.GearCell(EquipType.Weapon), GameScene.BagCell(1));
+        Assert.Equal(full, Host.Cells());
         Assert.Equal("1 - - 3 4", Host.GearCells());
     }
 
@@ -185,6 +197,12 @@ public class JobTests
         Engine.Frames(30);
         Assert.Equal(PlayerState.DuckBack, Host.State);
         Host.EndClip();
+        Assert.Equal(PlayerState.Idle, Host.State);
+        // Fire attacks for a frame; the attack state leaves as soon as it is asked.
+        Host.Action("Fire").Press();
+        Engine.Frame();
+        Assert.Equal(PlayerState.Attack, Host.State);
+        Engine.Frame();
         Assert.Equal(PlayerState.Idle, Host.State);
     }
 
