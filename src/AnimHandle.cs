@@ -62,15 +62,15 @@ public class AnimHandle : MonoBehaviour
     /// 获取当前动画帧移动偏移距离
     /// </summary>
     /// <returns></returns>
-    public Vector3 GetDeltdMove()
+    public Vector3 GetDeltaMove()
     {
         return anim.deltaPosition;
     }
 
     //强制动画融合
-    public void CrossFadeAnim(string name,float duratime)
+    public void CrossFadeAnim(string name,float duration)
     {
-        anim.CrossFade(name,duratime);
+        anim.CrossFade(name,duration);
     }
 
     public void ChangeAnim(RuntimeAnimatorController anim)

@@ -18,7 +18,7 @@ public class BagMgr : SingletonMono<BagMgr>
     /// </summary>
     PlayerWeaponInfo startWeaponInfo = new PlayerWeaponInfo();
     PlayerEquipInfo startEquipInfo = new PlayerEquipInfo();
-    PlayerConsumablesInfo startConsumablesnfo = new PlayerConsumablesInfo();
+    PlayerConsumablesInfo startConsumablesInfo = new PlayerConsumablesInfo();
 
     /// <summary>
     /// Read only when targetID is -1; barCell must be set whenever isBar is true.
@@ -300,7 +300,7 @@ public class BagMgr : SingletonMono<BagMgr>
             // Cleared so no list entry is held between moves.
             startWeaponInfo = null;
             startEquipInfo = null;
-            startConsumablesnfo = null;
+            startConsumablesInfo = null;
 
             return;
         }
@@ -388,7 +388,7 @@ public class BagMgr : SingletonMono<BagMgr>
                     {
                         if (startID == SingletonMono<DataMgr>.GetInstance().playerItemData.consumablesList[i].index)
                         {
-                            startConsumablesnfo = SingletonMono<DataMgr>.GetInstance().playerItemData.consumablesList[i];
+                            startConsumablesInfo = SingletonMono<DataMgr>.GetInstance().playerItemData.consumablesList[i];
                             break;
                         }
                     }
@@ -397,14 +397,14 @@ public class BagMgr : SingletonMono<BagMgr>
                     {
                         if (targetID == SingletonMono<DataMgr>.GetInstance().playerItemData.consumablesList[i].index)
                         {
-                            if (SingletonMono<DataMgr>.GetInstance().playerItemData.consumablesList[i].consumablesItem.id == startConsumablesnfo.consumablesItem.id)
+                            if (SingletonMono<DataMgr>.GetInstance().playerItemData.consumablesList[i].consumablesItem.id == startConsumablesInfo.consumablesItem.id)
                             {
-                                SingletonMono<DataMgr>.GetInstance().AddPlayerItemData(targetID, startConsumablesnfo.num, SingletonMono<DataMgr>.GetInstance().playerItemData.consumablesList[i].consumablesItem);
-                                SingletonMono<DataMgr>.GetInstance().RemovePlayerItemData(startID, startConsumablesnfo.num, ItemType.Consumables);
+                                SingletonMono<DataMgr>.GetInstance().AddPlayerItemData(targetID, startConsumablesInfo.num, SingletonMono<DataMgr>.GetInstance().playerItemData.consumablesList[i].consumablesItem);
+                                SingletonMono<DataMgr>.GetInstance().RemovePlayerItemData(startID, startConsumablesInfo.num, ItemType.Consumables);
                                 break;
                             }
 
-                            startConsumablesnfo.index = targetID;
+                            startConsumablesInfo.index = targetID;
                             SingletonMono<DataMgr>.GetInstance().playerItemData.consumablesList[i].index = startID;
                             break;
                         }
@@ -414,7 +414,7 @@ public class BagMgr : SingletonMono<BagMgr>
 
             startWeaponInfo = null;
             startEquipInfo = null;
-            startConsumablesnfo = null;
+            startConsumablesInfo = null;
 
             return;
         }
@@ -457,19 +457,19 @@ public class BagMgr : SingletonMono<BagMgr>
                 {
                     if (startID == SingletonMono<DataMgr>.GetInstance().playerItemData.consumablesList[i].index)
                     {
-                        startConsumablesnfo = SingletonMono<DataMgr>.GetInstance().playerItemData.consumablesList[i];
+                        startConsumablesInfo = SingletonMono<DataMgr>.GetInstance().playerItemData.consumablesList[i];
                         break;
                     }
                 }
 
                 // Same move for consumables, adding before removing.
-                SingletonMono<DataMgr>.GetInstance().AddPlayerItemData(targetID, startConsumablesnfo.num, startConsumablesnfo.consumablesItem);
-                SingletonMono<DataMgr>.GetInstance().RemovePlayerItemData(startConsumablesnfo.index, startConsumablesnfo.num, ItemType.Consumables);
+                SingletonMono<DataMgr>.GetInstance().AddPlayerItemData(targetID, startConsumablesInfo.num, startConsumablesInfo.consumablesItem);
+                SingletonMono<DataMgr>.GetInstance().RemovePlayerItemData(startConsumablesInfo.index, startConsumablesInfo.num, ItemType.Consumables);
                 break;
         }
 
         startWeaponInfo = null;
         startEquipInfo = null;
-        startConsumablesnfo = null;
+        startConsumablesInfo = null;
     }
 }

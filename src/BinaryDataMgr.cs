@@ -90,8 +90,8 @@ public class BinaryDataMgr
 
             //用一个 容器对象 来承载 数据表 表的内容
             //为了后面 让容器自动去添加数据对象
-            Type contaninerType = typeof(T);
-            object container = Activator.CreateInstance(contaninerType);
+            Type containerType = typeof(T);
+            object container = Activator.CreateInstance(containerType);
 
             //读取 一行一行 的数据
             //得到数据对象的类型
@@ -140,7 +140,7 @@ public class BinaryDataMgr
                 }
 
                 //数据类对象读完一行数据后 存储进行来
-                object dicObject = contaninerType.GetField("dataDic").GetValue(container);
+                object dicObject = containerType.GetField("dataDic").GetValue(container);
                 //通过反射 调用 字典对象身上的 Add方法
                 //调用 表中的dataDic 身上的 add方法 去添加 对应的变量类
                 //dataObject有了数据得变量

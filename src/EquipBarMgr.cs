@@ -13,7 +13,7 @@ public class EquipBarMgr:SingletonMono<EquipBarMgr>
     public int targetID=-1;//目标格子ID
     private PlayerWeaponInfo startWeaponInfo=new PlayerWeaponInfo();
     private PlayerEquipInfo startEquipInfo=new PlayerEquipInfo();
-    private PlayerConsumablesInfo startConsumablesnfo=new PlayerConsumablesInfo();
+    private PlayerConsumablesInfo startConsumablesInfo=new PlayerConsumablesInfo();
 
     //备注说明：涉及到与装备栏相关的操作，直接先移除，再添加。或者不移除，直接覆盖。
 

@@ -23,9 +23,9 @@ public class GamePanel : BasePanel
     /// The background width is the width used when the maximum health scale is 1, for example 300
     /// units at 1 and 450 at 1.5.
     /// </summary>
-    private float healthBaseWigth;
-    private float maxHealthWigth;
-    private float maxHealthHeigth;
+    private float healthBaseWidth;
+    private float maxHealthWidth;
+    private float maxHealthHeight;
     #endregion
     #region 耐力值界面
     [Header("耐力值")]
@@ -35,9 +35,9 @@ public class GamePanel : BasePanel
     public Image imgFadeBlue;
     public float blueFadeSpeed;
     private Vector2 nowBlueFadeSpace;
-    private float blueBaseWigth;
-    private float maxBlueWigth;
-    private float maxBlueHeigth;
+    private float blueBaseWidth;
+    private float maxBlueWidth;
+    private float maxBlueHeight;
     #endregion
     #region 公共函数
     /// <summary>
@@ -47,17 +47,17 @@ public class GamePanel : BasePanel
     public override void Init()
     {
         // 初始化生命值信息
-        healthBaseWigth = imgHealthBK.rectTransform.sizeDelta.x;
-        maxHealthWigth = imgMaxHealth.rectTransform.sizeDelta.x;
-        maxHealthHeigth = imgMaxHealth.rectTransform.sizeDelta.y;
-        nowHealthFadeSpace.x = maxHealthWigth;
-        nowHealthFadeSpace.y = maxHealthHeigth;
+        healthBaseWidth = imgHealthBK.rectTransform.sizeDelta.x;
+        maxHealthWidth = imgMaxHealth.rectTransform.sizeDelta.x;
+        maxHealthHeight = imgMaxHealth.rectTransform.sizeDelta.y;
+        nowHealthFadeSpace.x = maxHealthWidth;
+        nowHealthFadeSpace.y = maxHealthHeight;
         // 初始化耐力栏信息
-        blueBaseWigth = imgBlueBK.rectTransform.sizeDelta.x;
-        maxBlueWigth = imgMaxBlue.rectTransform.sizeDelta.x;
-        maxBlueHeigth = imgMaxBlue.rectTransform.sizeDelta.y;
-        nowBlueFadeSpace.x = maxBlueWigth;
-        nowBlueFadeSpace.y = maxBlueHeigth;
+        blueBaseWidth = imgBlueBK.rectTransform.sizeDelta.x;
+        maxBlueWidth = imgMaxBlue.rectTransform.sizeDelta.x;
+        maxBlueHeight = imgMaxBlue.rectTransform.sizeDelta.y;
+        nowBlueFadeSpace.x = maxBlueWidth;
+        nowBlueFadeSpace.y = maxBlueHeight;
     }
 
     /// <summary>
@@ -139,7 +139,7 @@ public class GamePanel : BasePanel
     public void ChangeHealthUI(float val)
     {
         // 主角血量减少时直接改变血量体积
-        imgHealth.rectTransform.sizeDelta = new Vector2(maxHealthWigth * val, maxHealthHeigth);
+        imgHealth.rectTransform.sizeDelta = new Vector2(maxHealthWidth * val, maxHealthHeight);
     }
 
     /// <summary>
@@ -149,7 +149,7 @@ public class GamePanel : BasePanel
     public void ChangeBlueUI(float val)
     {
         // 主角耐力减少时直接改变耐力体积
-        imgBlue.rectTransform.sizeDelta = new Vector2(maxBlueWigth * val, maxBlueHeigth);
+        imgBlue.rectTransform.sizeDelta = new Vector2(maxBlueWidth * val, maxBlueHeight);
     }
     /// <summary>
     /// 改变最大血量上限显示
@@ -158,10 +158,10 @@ public class GamePanel : BasePanel
     public void ChangeMaxHealthUI(float val)
     {
         // 主角最大血量增加大减少时直接改变血量体积
-        imgMaxHealth.rectTransform.sizeDelta = new Vector2(healthBaseWigth * val, maxHealthHeigth);
+        imgMaxHealth.rectTransform.sizeDelta = new Vector2(healthBaseWidth * val, maxHealthHeight);
         // The cached max width has to be updated, or later health fractions would be measured
         // against the old maximum.
-        maxHealthWigth = imgMaxHealth.rectTransform.sizeDelta.x;
+        maxHealthWidth = imgMaxHealth.rectTransform.sizeDelta.x;
     }
 
     /// <summary>
@@ -171,8 +171,8 @@ public class GamePanel : BasePanel
     public void ChangeMaxBlueUI(float val)
     {
         // 主角最大耐力值增加大减少时直接改变耐力值体积
-        imgMaxBlue.rectTransform.sizeDelta = new Vector2(blueBaseWigth * val, maxBlueHeigth);
-        maxBlueWigth = imgMaxBlue.rectTransform.sizeDelta.x;
+        imgMaxBlue.rectTransform.sizeDelta = new Vector2(blueBaseWidth * val, maxBlueHeight);
+        maxBlueWidth = imgMaxBlue.rectTransform.sizeDelta.x;
     }
 
     #endregion

@@ -145,7 +145,7 @@ public class PlayerSM : MonoBehaviour
         anyToAttack = new Transition<PlayerState>(PlayerState.Null, PlayerState.Attack, AnyToAttack, true);
         attackToIdle = new Transition<PlayerState>(PlayerState.Attack, PlayerState.Idle, null, false);
 
-        anyToGetWeapon = new Transition<PlayerState>(PlayerState.Null, PlayerState.GetWeapon, AnyToGetweapon, true);
+        anyToGetWeapon = new Transition<PlayerState>(PlayerState.Null, PlayerState.GetWeapon, AnyToGetWeapon, true);
         // Trigger-only twin of anyToGetWeapon with no condition. It fires only when the
         // "anyToGetWeapon" trigger is raised by event.
         anyToGetWeaponTrigger = new Transition<PlayerState>(PlayerState.Null, PlayerState.GetWeapon, null, false);
@@ -283,7 +283,7 @@ public class PlayerSM : MonoBehaviour
             transform.rotation = Quaternion.Euler(0, smoothAngle, 0);
         }
         Vector3 moveDir = Quaternion.Euler(0, targetAngle, 0) * Vector3.forward;
-        cc.Move(anim.GetDeltdMove());
+        cc.Move(anim.GetDeltaMove());
     }
 
     /// <summary>
@@ -291,7 +291,7 @@ public class PlayerSM : MonoBehaviour
     /// </summary>
     public void RootMove()
     {
-        cc.Move(anim.GetDeltdMove());
+        cc.Move(anim.GetDeltaMove());
     }
 
     public void ChangeInteractive(bool val)
@@ -396,7 +396,7 @@ public class PlayerSM : MonoBehaviour
         return false ;
     }
 
-    public bool AnyToGetweapon(Transition<PlayerState>val)
+    public bool AnyToGetWeapon(Transition<PlayerState>val)
     {
         // isGetWeaponing blocks re-entry while drawn. Sheathing needs it true, so the same input
         // toggles between drawing and sheathing.
