@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class AnimHandle : MonoBehaviour
 {
-   private int moveSpeed;// 移动速度
-   private int fall;//下落状态
+   private int moveSpeedHash;// 移动速度参数
+   private int fallHash;//下落状态参数
    public Animator anim;
 
     private void OnEnable()
@@ -22,8 +22,8 @@ public class AnimHandle : MonoBehaviour
     private void Start()
     {
         // Hashes exist only after Start; setters called earlier pass hash 0.
-        moveSpeed = Animator.StringToHash("moveSpeed");
-        fall = Animator.StringToHash("fall");
+        moveSpeedHash = Animator.StringToHash("moveSpeed");
+        fallHash = Animator.StringToHash("fall");
 
     }
 
@@ -37,11 +37,11 @@ public class AnimHandle : MonoBehaviour
         if (isFade)
         {
             // Damped over 0.1 seconds, so it must be called every frame to reach val.
-            anim.SetFloat(moveSpeed,val,0.1f,Time.deltaTime);
+            anim.SetFloat(moveSpeedHash,val,0.1f,Time.deltaTime);
         }
         else
         {
-            anim.SetFloat(moveSpeed, val );
+            anim.SetFloat(moveSpeedHash, val );
 
         }
     }
@@ -50,12 +50,12 @@ public class AnimHandle : MonoBehaviour
     /// </summary>
     public void SetFall()
     {
-        anim.SetBool(fall,true);
+        anim.SetBool(fallHash,true);
     }
 
     public void ResetFall()
     {
-        anim.SetBool(fall, false);
+        anim.SetBool(fallHash, false);
     }
 
     /// <summary>
@@ -73,10 +73,9 @@ public class AnimHandle : MonoBehaviour
         anim.CrossFade(name,duration);
     }
 
-    public void ChangeAnim(RuntimeAnimatorController anim)
+    public void ChangeAnim(RuntimeAnimatorController controller)
     {
-        // The parameter hides the field, hence this.anim.
-        this.anim.runtimeAnimatorController = anim;
+        anim.runtimeAnimatorController = controller;
     }
 
     //绘制武器

@@ -81,9 +81,8 @@ public class DataMgr:SingletonMono<DataMgr>
     //向背包数据中添加内容
     public void AddPlayerItemData(int index, int num, Item itemInfo)
     {
-        // True means "no slot with this index yet"; the name reads inverted, so set it false on a
-        // match.
-        bool isFind = true;//当前物品是否存在
+        // Stays true until a slot with this index is found.
+        bool notFound = true;//当前物品是否不存在
 
         // An itemType outside the three cases leaves the bag unchanged without any error.
         switch ((ItemType)itemInfo.itemType)
@@ -95,14 +94,14 @@ public class DataMgr:SingletonMono<DataMgr>
                     // just raises that slot's count and keeps the old item in it.
                     if (playerItemData.weaponList[i].index==index)
                     {
-                        isFind = false;
+                        notFound = false;
                         //遍历查找存在的对应背包格子
                         playerItemData.weaponList[i].num += num;
                         break;
                     }
                 }
                 //如果不存在背包格子
-                if (isFind)
+                if (notFound)
                 {
                     //就创建新的格子
                     AddNewPlayerItemData(index, num, itemInfo);
@@ -114,14 +113,14 @@ public class DataMgr:SingletonMono<DataMgr>
                 {
                     if (playerItemData.equipList[i].index == index)
                     {
-                        isFind = false;
+                        notFound = false;
                         //遍历查找存在的对应背包格子
                         playerItemData.equipList[i].num += num;
                         break;
                     }
                 }
                 //如果不存在背包格子
-                if (isFind)
+                if (notFound)
                 {
                     //就创建新的格子
                     AddNewPlayerItemData(index, num, itemInfo);
@@ -133,14 +132,14 @@ public class DataMgr:SingletonMono<DataMgr>
                 {
                     if (playerItemData.consumablesList[i].index == index)
                     {
-                        isFind = false;
+                        notFound = false;
                         //遍历查找存在的对应背包格子
                         playerItemData.consumablesList[i].num += num;
                         break;
                     }
                 }
                 //如果不存在背包格子
-                if (isFind)
+                if (notFound)
                 {
                     //就创建新的格子
                     AddNewPlayerItemData(index, num, itemInfo);
