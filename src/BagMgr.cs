@@ -60,9 +60,9 @@ public class BagMgr : SingletonMono<BagMgr>
                     {
                         if (startID == SingletonMono<DataMgr>.GetInstance().playerItemData.weaponList[i].index)
                         {
-                           // Only a gear cell whose equipType is 0 accepts a weapon; any other
-                           // cell ends the move with nothing changed.
-                           if(barCell.equipType != 0)
+                           // Only the weapon gear cell accepts a weapon; any other cell ends the
+                           // move with nothing changed.
+                           if(barCell.equipType != EquipType.Weapon)
                            {
                             return;
                            }

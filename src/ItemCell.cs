@@ -128,17 +128,16 @@ public class ItemCell : MonoBehaviour
             // 拖动结束 移动物品
             SingletonMono<BagMgr>.GetInstance().ChangeItem();
             SingletonMono<BagMgr>.GetInstance().SetStartID(-1);
-            // Item types 1, 2 and 3 map to the weapon, equip and consumables tabs; any other value
-            // skips the refresh.
-            switch (itemInfo.itemType)
+            // Each item type refreshes its own tab; any other value skips the refresh.
+            switch ((ItemType)itemInfo.itemType)
             {
-                case 1:
+                case ItemType.Weapon:
                     BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().RefreshPanel(ItemType.Weapon);
                     break;
-                case 2:
+                case ItemType.Equip:
                     BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().RefreshPanel(ItemType.Equip);
                     break;
-                case 3:
+                case ItemType.Consumables:
                     BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().RefreshPanel(ItemType.Consumables);
                     break;
             }
