@@ -273,8 +273,7 @@ public class DataMgr:SingletonMono<DataMgr>
                 }
                 // Armour slots do not check the item's own equipType; the caller decides which
                 // slot it goes into.
-                EquipItem equipItem_head = item as EquipItem;
-                playerItemData.playerEquipBar.headBar = equipItem_head;
+                playerItemData.playerEquipBar.headBar = item as EquipItem;
                 break;
 
             case EquipType.Body://装备类型-身体
@@ -283,8 +282,7 @@ public class DataMgr:SingletonMono<DataMgr>
                     playerItemData.playerEquipBar.bodyBar = null;
                     return;
                 }
-                EquipItem equipItem_body = item as EquipItem;
-                playerItemData.playerEquipBar.bodyBar = equipItem_body;
+                playerItemData.playerEquipBar.bodyBar = item as EquipItem;
                 break;
 
             case EquipType.Leg://装备类型-腿部
@@ -293,8 +291,7 @@ public class DataMgr:SingletonMono<DataMgr>
                     playerItemData.playerEquipBar.legBar = null;
                     return;
                 }
-                EquipItem equipItem_leg = item as EquipItem;
-                playerItemData.playerEquipBar.legBar = equipItem_leg;
+                playerItemData.playerEquipBar.legBar = item as EquipItem;
                 break;
 
             case EquipType.Feet://装备类型-足部
@@ -303,8 +300,7 @@ public class DataMgr:SingletonMono<DataMgr>
                     playerItemData.playerEquipBar.feetBar = null;
                     return;
                 }
-                EquipItem equipItem_feet = item as EquipItem;
-                playerItemData.playerEquipBar.feetBar = equipItem_feet;
+                playerItemData.playerEquipBar.feetBar = item as EquipItem;
                 break;
         }
     }

@@ -120,7 +120,7 @@ public class EquipCell : MonoBehaviour
         // The icon follows the mouse, converted into the canvas's local UI coordinates.
         if (isActive && imgTool != null)
         {
-            imgTool.gameObject.transform.localPosition = TransformMgr.ScreenToUIPoint(BaseManager<UIManager>.GetInstance().Canvas.transform as RectTransform, Input.mousePosition);
+            imgTool.gameObject.transform.localPosition = TransformMgr.ScreenToUIPoint(BaseManager<UIManager>.GetInstance().Canvas, Input.mousePosition);
         }
     }
 

@@ -110,7 +110,7 @@ public class ItemCell : MonoBehaviour
     {
         if (isActive && imgTool != null)
         {
-            imgTool.gameObject.transform.localPosition = TransformMgr.ScreenToUIPoint(BaseManager<UIManager>.GetInstance().Canvas.transform as RectTransform,Input.mousePosition);
+            imgTool.gameObject.transform.localPosition = TransformMgr.ScreenToUIPoint(BaseManager<UIManager>.GetInstance().Canvas,Input.mousePosition);
         }
     }
 

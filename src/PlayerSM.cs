@@ -282,7 +282,6 @@ public class PlayerSM : MonoBehaviour
             var smoothAngle = Mathf.SmoothDampAngle(transform.eulerAngles.y, targetAngle, ref turnSmoothVelocity, turnSmoothTime);
             transform.rotation = Quaternion.Euler(0, smoothAngle, 0);
         }
-        Vector3 moveDir = Quaternion.Euler(0, targetAngle, 0) * Vector3.forward;
         cc.Move(anim.GetDeltaMove());
     }
 

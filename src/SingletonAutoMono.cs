@@ -19,15 +19,12 @@ public class SingletonAutoMono<T> : MonoBehaviour where T :MonoBehaviour
         if (instance == null)
         {
             //在发现丢失物体后，重新生成新的物体，也符合managers的需求
-            if (instance==null)
-            {
-                GameObject obj = new GameObject();
-                obj.name = typeof(T).ToString();
+            GameObject obj = new GameObject();
+            obj.name = typeof(T).ToString();
 
-                DontDestroyOnLoad(obj);
+            DontDestroyOnLoad(obj);
 
-                instance = obj.AddComponent<T>();
-            }
+            instance = obj.AddComponent<T>();
         }
 
         return instance;
