@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>One test for each job in shared/JOBS.md, run from the start as the host runs it.</summary>
+/// <summary>One test for each thing the game does, run from the start as the host runs it.</summary>
 public class JobTests
 {
     public JobTests() => Host.Start();

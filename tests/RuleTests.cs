@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules, branches and error paths that the jobs rest on.</summary>
+/// <summary>The rules, branches and error paths that the game rests on.</summary>
 public class RuleTests
 {
     public RuleTests() => Host.Start();
