@@ -118,7 +118,7 @@ public class BagMgr : SingletonMono<BagMgr>
 
                         // With every bag block in use the old gear item has nowhere to go, so
                         // nothing changes.
-                        if (BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                        if (BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().IsFull())
                         {
                             break;
                         }
@@ -155,7 +155,7 @@ public class BagMgr : SingletonMono<BagMgr>
                             break;
                         }
 
-                        if (BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                        if (BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().IsFull())
                         {
                             break;
                         }
@@ -186,7 +186,7 @@ public class BagMgr : SingletonMono<BagMgr>
                             break;
                         }
 
-                        if (BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                        if (BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().IsFull())
                         {
                             break;
                         }
@@ -217,7 +217,7 @@ public class BagMgr : SingletonMono<BagMgr>
                             break;
                         }
 
-                        if (BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                        if (BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().IsFull())
                         {
                             break;
                         }
@@ -248,7 +248,7 @@ public class BagMgr : SingletonMono<BagMgr>
                             break;
                         }
 
-                        if (BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                        if (BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().IsFull())
                         {
                             break;
                         }

@@ -96,6 +96,14 @@ public class BagPanel : BasePanel
         }
     }
 
+    /// <summary>
+    /// Every block shows an item, so an item that needs a block of its own has nowhere to go.
+    /// </summary>
+    public bool IsFull()
+    {
+        return blockList.TrueForAll(block => block.isActive);
+    }
+
     public override void ShowMe(bool isFade)
     {
         base.ShowMe(isFade);

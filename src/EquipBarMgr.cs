@@ -48,7 +48,7 @@ public class EquipBarMgr:SingletonMono<EquipBarMgr>
                             {
                                 // A stack of more than one keeps its slot, so with every bag block in use
                                 // the bar item has nowhere to go and nothing changes.
-                                if (DataMgr.GetInstance().playerItemData.weaponList[i].num > 1 && BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                                if (DataMgr.GetInstance().playerItemData.weaponList[i].num > 1 && BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().IsFull())
                                 {
                                     break;
                                 }
@@ -114,7 +114,7 @@ public class EquipBarMgr:SingletonMono<EquipBarMgr>
                             }
                             else if (DataMgr.GetInstance().playerItemData.equipList[i].equipItem.equipType == (int)EquipType.Head)
                             {
-                                if (DataMgr.GetInstance().playerItemData.equipList[i].num > 1 && BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                                if (DataMgr.GetInstance().playerItemData.equipList[i].num > 1 && BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().IsFull())
                                 {
                                     break;
                                 }
@@ -164,7 +164,7 @@ public class EquipBarMgr:SingletonMono<EquipBarMgr>
                             }
                             else if (DataMgr.GetInstance().playerItemData.equipList[i].equipItem.equipType == (int)EquipType.Body)
                             {
-                                if (DataMgr.GetInstance().playerItemData.equipList[i].num > 1 && BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                                if (DataMgr.GetInstance().playerItemData.equipList[i].num > 1 && BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().IsFull())
                                 {
                                     break;
                                 }
@@ -214,7 +214,7 @@ public class EquipBarMgr:SingletonMono<EquipBarMgr>
                             }
                             else if (DataMgr.GetInstance().playerItemData.equipList[i].equipItem.equipType == (int)EquipType.Leg)
                             {
-                                if (DataMgr.GetInstance().playerItemData.equipList[i].num > 1 && BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                                if (DataMgr.GetInstance().playerItemData.equipList[i].num > 1 && BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().IsFull())
                                 {
                                     break;
                                 }
@@ -263,7 +263,7 @@ public class EquipBarMgr:SingletonMono<EquipBarMgr>
                             }
                             else if (DataMgr.GetInstance().playerItemData.equipList[i].equipItem.equipType == (int)EquipType.Feet)
                             {
-                                if (DataMgr.GetInstance().playerItemData.equipList[i].num > 1 && BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().blockList.TrueForAll(block => block.isActive))
+                                if (DataMgr.GetInstance().playerItemData.equipList[i].num > 1 && BaseManager<UIManager>.GetInstance().GetPanel<BagPanel>().IsFull())
                                 {
                                     break;
                                 }
